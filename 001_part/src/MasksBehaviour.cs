@@ -1,0 +1,260 @@
+using UnityEngine;
+
+public partial class MasksBehaviour : MonoBehaviour
+{
+    public bool IsMasqueSautAvailable()
+    {
+        return Time.time >= prochainTempsUtilisationSaut;
+    }
+
+    public float GetMasqueDeSautCooldown()
+    {
+        float tempsRestant = prochainTempsUtilisationSaut - Time.time;
+        return Mathf.Max(0f, tempsRestant);
+    }
+
+    public float getCDJumpTime()
+    {
+        return cooldownMasqueSaut;
+    }
+
+    public void EssayerMasqueDeSaut()
+    {
+        if (IsMasqueSautAvailable())
+        {
+            // Keeps the horizontal velocity and replaces only the vertical one, so a jump does not
+            // stop lateral movement.
+            playerRigidbody.linearVelocity = new Vector3(
+                playerRigidbody.linearVelocity.x,
+                puissanceSaut,
+                playerRigidbody.linearVelocity.z
+            );
+            // The cooldown starts at use. For example, a cooldown of 8 used at t=10 makes the mask
+            // available again at t=18.
+            prochainTempsUtilisationSaut = Time.time + cooldownMasqueSaut;
+        }
+        else
+        {
+            Debug.Log("Masque de saut non disponible (cooldown actif)");
+        }
+    }
+
+    public void EssayerSlowMask()
+    {
+        if (IsSlowMaskAvailable())
+        {
+            playerBehaviour?.SetSpeedRatio(slowMaskSpeedRatio);
+            // Invoke uses scaled time, so the 5 seconds stretch while the game is slowed and stop
+            // while it is paused.
+            Invoke(nameof(ReleaseSlowMask), 5f);
+            prochainTempsUtilisationSlow = Time.time + cooldownMasqueSlow;
+            Debug.Log("Masque super slow activé !");
+        }
+        else
+        {
+            Debug.Log("Masque super slow non disponible (cooldown actif)");
+        }
+    }
+
+    private void ReleaseSlowMask()
+    {
+        playerBehaviour?.SetSpeedRatio(1);
+        Debug.Log("Masque super slow désactivé.");
+    }
+
+    public bool IsSlowMaskAvailable()
+    {
+        return Time.time >= prochainTempsUtilisationSlow;
+    }
+
+    public float GetMasqueDeSlowCooldown()
+    {
+        float tempsRestant = prochainTempsUtilisationSlow - Time.time;
+        return Mathf.Max(0f, tempsRestant);
+    }
+
+    public float getCDSlowtime()
+    {
+        return cooldownMasqueSlow;
+    }
+
+    public void EssayerFurtifMask()
+    {
+        if (IsFurtifMaskAvailable())
+        {
+            furtifEnabled = true;
+            // Stealth lasts 30 seconds of scaled time, whatever cooldownMasqueFurtif is.
+            Invoke(nameof(ReleaseFurtifMask), 30f);
+            prochainTempsUtilisationFurtif = Time.time + cooldownMasqueFurtif;
+            Debug.Log("Masque furtif activé !");
+        }
+        else
+        {
+            Debug.Log("Masque furtif non disponible (cooldown actif)");
+        }
+    }
+
+    public bool IsFurtifMaskAvailable()
+    {
+        return Time.time >= prochainTempsUtilisationFurtif;
+    }
+
+    private void ReleaseFurtifMask()
+    {
+        furtifEnabled = false;
+        Debug.Log("Masque furtif désactivé.");
+    }
+
+    public float GetFurtifMaskCooldownPercent()
+    {
+        float tempsRestant = prochainTempsUtilisationFurtif - Time.time;
+        if (tempsRestant <= 0f) return 1f;
+        // Returns progress from 0 to 1. For example, a cooldown of 20 with 5 seconds left gives
+        // 0.75.
+        return 1f - (tempsRestant / cooldownMasqueFurtif);
+    }
+
+    public bool isFurtif()
+    {
+        return furtifEnabled;
+    }
+
+    public float getFurtifCooldown()
+    {
+        return cooldownMasqueFurtif;
+    }
+
+    public void StartChargingTeleport()
+    {
+        isCharging = true;
+        chargeStartTime = Time.time;
+        curvePath.enabled = true;
+
+        if (playerTransform != null)
+            teleportVisual.position = playerTransform.position;
+
+        Debug.Log("Started charging teleport");
+    }
+
+    public void UpdatePortalPosition()
+    {
+        if (!isCharging)
+            return;
+
+        chargeDuration = Time.time - chargeStartTime;
+        // Charge is capped at maxChargeTime, so the ratio used below stays between 0 and 1.
+        chargeDuration = Mathf.Min(chargeDuration, maxChargeTime);
+
+        Vector3 targetPos = GetTeleportTarget();
+        // A zero vector is treated as "no target", and the visual keeps its last position.
+        if (targetPos == Vector3.zero)
+            return;
+
+        teleportVisual.position = Vector3.Lerp(
+            teleportVisual.position,
+            targetPos,
+            Time.deltaTime * Mathf.Lerp(10f, 200f, chargeDuration / maxChargeTime)
+        );
+
+        UpdateCurve(targetPos);
+    }
+
+    public void ExecuteTeleport()
+    {
+        if (playerTransform == null || playerRigidbody == null)
+        {
+            Debug.LogError("Cannot teleport: references missing");
+            cancelTP();
+            return;
+        }
+
+        // Final teleport position
+        Vector3 tp = teleportVisual.position + Vector3.up * 0.5f;
+        playerTransform.position = tp;
+
+        Debug.Log("Teleported to: " + tp);
+
+        cancelTP();
+    }
+
+    public void cancelTP()
+    {
+        isCharging = false;
+        chargeDuration = 0f;
+
+        teleportVisual.position = playerTransform.position; // Not visible while not charging TP
+
+        // Every path ends here, including a successful teleport and the missing-reference abort,
+        // so each one starts the cooldown.
+        prochainTempsUtilisationTP = Time.time + cooldownMasqueTP;
+    }
+
+    public bool isTPAvailable()
+    {
+        return Time.time >= prochainTempsUtilisationTP;
+    }
+
+    public float getTPCD()
+    {
+        float tempsRestant = prochainTempsUtilisationTP - Time.time;
+        return Mathf.Max(0f, tempsRestant);
+    }
+
+    public float GetTeleportMaskCooldownRatio()
+    {
+        float tempsRestant = prochainTempsUtilisationTP - Time.time;
+        // Goes below 0 once the cooldown has elapsed, because it is not clamped.
+        return tempsRestant / cooldownMasqueTP;
+    }
+
+    public void EssayerAttack()
+    {
+        if (IsMasqueAttackAvailable())
+        {
+            utiliserMasqueAttack();
+            prochainTempsUtilisationAttack = Time.time + cooldownMasqueAttack;
+        }
+        else
+        {
+            Debug.Log("Masque d'attaque non disponible (cooldown actif)");
+        }
+    }
+
+    //permet d'obtenir la portée max selon le CD du masque
+    public void utiliserMasqueAttack()
+    {
+        if (cooldownMasqueAttack != 0)
+        {
+            // Runs before EssayerAttack sets the new cooldown, so the ratio uses the previous end
+            // time. For example, with a max range of 10 and a ratio of 0.25, the range is 7.5.
+            float CDPercent = 1 - GetAttackMaskCDRation();
+            attackRange = maxAttackRange * CDPercent;
+        }
+        else
+        {
+            attackRange = maxAttackRange;
+        }
+
+        // Resetting didThisShot alongside the trigger marks this as a new shot that has not yet
+        // been handled.
+        triggerAttack = true;
+
+        didThisShot = false;
+    }
+
+    public bool IsMasqueAttackAvailable()
+    {
+        return Time.time >= prochainTempsUtilisationAttack;
+    }
+
+    public float GetAttackMaskCDRation()
+    {
+        float tempsRestant = prochainTempsUtilisationAttack - Time.time;
+        return tempsRestant / cooldownMasqueAttack;
+    }
+
+    public float GetAttackCD()
+    {
+        return cooldownMasqueAttack;
+    }
+}
