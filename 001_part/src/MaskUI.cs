@@ -2,6 +2,8 @@ using UnityEngine;
 
 public partial class MaskUI : MonoBehaviour
 {
+    [SerializeField] private MasksBehaviour maskBehaviour;          // Masques du joueur que les boutons déclenchent
+
     public void OnJumpMaskButtonPressed()
     {
         maskBehaviour.EssayerMasqueDeSaut();

@@ -2,6 +2,108 @@ using UnityEngine;
 
 public partial class MasksBehaviour : MonoBehaviour
 {
+    #region Parametres
+
+    [Header("Masque Saut")]
+    [SerializeField] private float puissanceSaut = 10f;              // Vélocité Y appliquée par le masque de saut
+    [SerializeField] private float cooldownMasqueSaut = 8f;          // Cooldown en secondes du masque de saut
+
+    [Header("Masque Slow")]
+    [SerializeField] private float slowMaskSpeedRatio = 0.33f;       // Échelle de temps du jeu pendant le super slow
+    [SerializeField] private float cooldownMasqueSlow = 10f;         // Cooldown en secondes du masque slow
+
+    [Header("Masque furtif")]
+    [SerializeField] private float cooldownMasqueFurtif = 20f;       // Cooldown en secondes du masque furtif
+
+    [Header("Masque TP")]
+    [SerializeField] private float teleportDistance = 4f;            // Distance de la cible devant le joueur
+    [SerializeField] private float maxChargeTime = 2f;               // Durée de charge au-delà de laquelle le visuel va au plus vite
+    [SerializeField] private float cooldownMasqueTP = 5f;            // Cooldown en secondes du masque TP
+
+    [Header("Masque attaque")]
+    [SerializeField] private float maxAttackRange = 10f;             // Portée de l'attaque quand le masque est prêt
+    [SerializeField] private float cooldownMasqueAttack = 4f;        // Cooldown en secondes du masque d'attaque
+
+    #endregion
+
+    #region References
+
+    [Header("Joueur")]
+    [SerializeField] private Rigidbody playerRigidbody;              // Rigidbody du joueur (saut)
+    [SerializeField] private PlayerBehaviour playerBehaviour;        // Joueur qui reçoit le ratio de vitesse
+    [SerializeField] private Transform playerTransform;              // Transform du joueur (cible et arrivée de la TP)
+    [SerializeField] private Transform teleportVisual;               // Visuel de la destination de téléportation
+    [SerializeField] private LineRenderer curvePath;                 // Courbe du joueur à la destination
+
+    #endregion
+
+    #region Variables privées
+
+    private float prochainTempsUtilisationSaut = 0f;                 // Time.time à partir duquel chaque masque est utilisable
+    private float prochainTempsUtilisationSlow = 0f;
+    private float prochainTempsUtilisationFurtif = 0f;
+    private float prochainTempsUtilisationTP = 0f;
+    private float prochainTempsUtilisationAttack = 0f;
+
+    private bool furtifEnabled = false;                              // True pendant l'effet furtif
+    private bool isCharging = false;                                 // True pendant la charge de téléportation
+    private float chargeStartTime;                                   // Time.time du début de la charge
+    private float chargeDuration;                                    // Durée de charge, bornée à maxChargeTime
+    private float attackRange;                                       // Portée du dernier tir
+    private bool triggerAttack = false;                              // Un tir a été demandé
+    private bool didThisShot = true;                                 // Le dernier tir a été traité
+
+    #endregion
+
+    /// <summary>
+    /// Moves the teleport visual while charging, then handles a shot that has not been handled
+    /// yet: each destructible within attackRange of the player is destroyed, once.
+    /// </summary>
+    void Update()
+    {
+        UpdatePortalPosition();
+
+        if (triggerAttack && !didThisShot)
+        {
+            foreach (DestructibleObject objet in FindObjectsByType<DestructibleObject>(FindObjectsSortMode.None))
+            {
+                if (Vector3.Distance(transform.position, objet.transform.position) <= attackRange)
+                    objet.DestroyObject();
+            }
+
+            didThisShot = true;
+            triggerAttack = false;
+        }
+    }
+
+    /// <summary>
+    /// The point teleportDistance ahead of the player, or Vector3.zero ("no target") without a
+    /// player transform.
+    /// </summary>
+    private Vector3 GetTeleportTarget()
+    {
+        if (playerTransform == null)
+            return Vector3.zero;
+
+        return playerTransform.position + playerTransform.forward * teleportDistance;
+    }
+
+    /// <summary>
+    /// Draws curvePath from the player to targetPos as an arc, its middle one unit up.
+    /// </summary>
+    private void UpdateCurve(Vector3 targetPos)
+    {
+        const int points = 10;
+        curvePath.positionCount = points;
+
+        for (int i = 0; i < points; i++)
+        {
+            float t = i / (points - 1f);
+            Vector3 point = Vector3.Lerp(playerTransform.position, targetPos, t);
+            curvePath.SetPosition(i, point + Vector3.up * (4f * t * (1f - t)));
+        }
+    }
+
     public bool IsMasqueSautAvailable()
     {
         return Time.time >= prochainTempsUtilisationSaut;

@@ -20,9 +20,10 @@ public class PlayerBehaviour : MonoBehaviour
     }
 
     /// <summary>
-    /// Accepts the slow-mask ratio but currently changes nothing.
+    /// Slows the whole game: the slow-mask ratio becomes the time scale, and 1 brings it back.
     /// </summary>
     public void SetSpeedRatio(float ratio)
     {
+        Time.timeScale = ratio;
     }
 }

@@ -3,6 +3,8 @@ using UnityEngine;
 
 public partial class DestructibleObject : MonoBehaviour
 {
+    [SerializeField] private float respawnDuration = 3f;            // Attente en secondes avant la réapparition
+
     public void DestroyObject()
     {
         gameObject.SetActive(false);

@@ -3,6 +3,8 @@ using UnityEngine.UI;
 
 public partial class MaskUI : MonoBehaviour
 {
+    [SerializeField] private MasksBehaviour maskBehaviour;          // Masques du joueur que les boutons déclenchent
+
     public void OnJumpMaskButtonPressed()
     {
         maskBehaviour.EssayerMasqueDeSaut();

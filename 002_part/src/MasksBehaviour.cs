@@ -1,8 +1,71 @@
 using UnityEngine;
-using UnityEngine.XR;
+using UnityEngine.UI;
 
 public partial class MasksBehaviour : MonoBehaviour
 {
+    #region Masques
+
+    [Header("Masques")]
+    [SerializeField] private Masque masqueDeSaut = new Masque { Cooldown = 5f };                 // Masque de saut
+    [SerializeField] private Masque slowMask = new Masque { Cooldown = 5f };                     // Masque slow
+    [SerializeField] private Masque furtifMask = new Masque { Cooldown = 10f, duration = 5f };   // Masque furtif
+    [SerializeField] private Masque MasqueTeleport = new Masque { Cooldown = 6f };               // Masque de téléportation
+    [SerializeField] private Masque masqueAttack = new Masque { Cooldown = 5f };                 // Masque d'attaque
+
+    [Header("Parametres")]
+    [SerializeField] private int jumpMod = 1;                        // Force du saut : 1 = 3, 2 = 6, sinon 9
+    [SerializeField] private float slowSpeedRatio = 0.5f;            // Ratio appliqué aux vitesses du joueur
+
+    #endregion
+
+    #region References
+
+    [Header("Joueur")]
+    [SerializeField] private Rigidbody playerRb;                     // Rigidbody du joueur (saut, téléportation)
+    [SerializeField] private PlayerBehaviour playerBehaviour;        // Joueur qui reçoit le ratio et les tirs
+    [SerializeField] private Slider TPPowerBar;                      // Barre de puissance affichée pendant la charge
+    [SerializeField] private Transform lookAtTarget;                 // Point visé par la téléportation
+
+    #endregion
+
+    #region Variables privées
+
+    private bool IsJumpActive;                                       // Saut utilisé, et depuis quand
+    private float JumpActiveStartTime;
+    private bool IsSlowActive;                                       // Ralentissement utilisé, et depuis quand
+    private float SlowActiveStartTime;
+    private float furtifActiveStartTime = float.NegativeInfinity;    // Début du furtif : aucun avant le premier usage
+    private bool isCharting;                                         // True pendant la charge de téléportation
+    private float currentTPPower;                                    // Puissance de téléportation, entre 5 et 15
+    private bool movingRight;                                        // True quand la puissance monte
+
+    #endregion
+
+    /// <summary>
+    /// Swings the teleport power while charging and shows it on the power bar.
+    /// </summary>
+    void Update()
+    {
+        UpdatePortalPosition();
+        TPPowerBar.value = currentTPPower;
+    }
+
+    /// <summary>
+    /// Uses the teleport mask: its cooldown counts from now.
+    /// </summary>
+    private void EssayerTPMask()
+    {
+        MasqueTeleport.LastUsed = Time.time;
+    }
+
+    /// <summary>
+    /// Progress of a mask's cooldown, from 0 (just used) to 1 (ready).
+    /// </summary>
+    private float GetCooldownPercent(Masque mask)
+    {
+        return Mathf.Clamp01((Time.time - mask.LastUsed) / mask.Cooldown);
+    }
+
     public bool IsMasqueSautAvailable()
     {
         // Available once Cooldown seconds have passed since LastUsed; with LastUsed at 0 and
@@ -127,7 +190,7 @@ public partial class MasksBehaviour : MonoBehaviour
 
     public void StartChargingTeleport()
     {
-        if (!IsTeleportAvailable())
+        if (!isTPAvailable())
         {
             Debug.Log("Téléportation en cooldown !");
             return;

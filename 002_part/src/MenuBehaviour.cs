@@ -3,6 +3,8 @@ using UnityEngine.UI;
 
 public partial class MenuBehaviour : MonoBehaviour
 {
+    [SerializeField] private GameObject menuUI;                     // Panneau du menu, caché pendant la partie
+
     public void StartGame()
     {
         menuUI.SetActive(false);

@@ -4,6 +4,24 @@ using UnityEngine.UI;
 
 public partial class PlayerBehaviour : MonoBehaviour
 {
+    [Header("Déplacement")]
+    [SerializeField] private CharacterController _controller;       // Contrôleur coupé pendant un déplacement forcé
+    [SerializeField] private FirstPersonController fpsController;   // Vitesses de marche et de course
+
+    [Header("Respawn")]
+    [SerializeField] private Transform respawn;                     // Point de respawn (avec sa boîte de déclenchement)
+    [SerializeField] private Transform respawnPlus;                 // Second point de respawn
+
+    public int nbShoot;                                             // Tirs restants, fixés par le masque d'attaque
+
+    /// <summary>
+    /// Reloads the active scene; Die invokes it by name after 0.5 s.
+    /// </summary>
+    private void LoadScene()
+    {
+        SceneManager.LoadScene(SceneManager.GetActiveScene().name);
+    }
+
     public void Respawn()
     {
         // The CharacterController is disabled while moving the transform, otherwise it would
