@@ -108,13 +108,6 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        /// <summary>Calls the named method on each script of the object.</summary>
-        public void SendMessage(string methodName)
-        {
-            foreach (MonoBehaviour script in components.OfType<MonoBehaviour>().ToList())
-                Driver.Call(script, methodName);
-        }
-
         public static GameObject FindGameObjectWithTag(string tag)
             => Driver.objects.FirstOrDefault(go => go.activeInHierarchy && go.tag == tag);
 
@@ -170,7 +163,6 @@ namespace UnityEngine
         public bool CompareTag(string tag) => gameObject.CompareTag(tag);
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
-        public void SendMessage(string methodName) => gameObject.SendMessage(methodName);
     }
 
     public class Transform : Component
