@@ -64,7 +64,7 @@ public static class Scene003
         MaskButton(maskUI, gameUI, "Attack", "boutonMasqueAttack", "OverlayCooldownAttack", "cooldownTextAttack");
 
         Solid("Crate", 6f).AddComponent<P003::DestructibleObject>();
-        Solid("Enemy", 9f).tag = "Enemy";
+        Solid("Enemy", 7.5f).tag = "Enemy";
         GameObject turret = Solid("Turret", 14f);
         GameObject boulette = Driver.MakePrefab(Make("Boulette"));
         boulette.AddComponent<SpriteRenderer>();
