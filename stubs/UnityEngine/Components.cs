@@ -7,16 +7,15 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Impulse }
+    public enum ForceMode { Impulse }
 
-    /// <summary>The fixed step moves the transform by linearVelocity.</summary>
+    /// <summary>A body of mass 1; the fixed step moves the transform by linearVelocity.</summary>
     public class Rigidbody : Component
     {
         public Vector3 linearVelocity { get; set; }
-        public float mass { get; set; } = 1f;
 
-        public void AddForce(Vector3 force, ForceMode mode)
-            => linearVelocity += mode == ForceMode.Impulse ? force / mass : force / mass * Driver.FixedStep;
+        /// <summary>An impulse adds force / mass to the velocity.</summary>
+        public void AddForce(Vector3 force, ForceMode mode) => linearVelocity += force;
     }
 
     /// <summary>The fixed step moves the transform by linearVelocity.</summary>
