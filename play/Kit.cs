@@ -32,8 +32,20 @@ public static class Kit
         return button;
     }
 
+    /// <summary>The five mask buttons wired to their handlers: four on click, teleport on pointer down and up.</summary>
+    public static void MaskButtons(UnityAction jump, UnityAction slow, UnityAction stealth, UnityAction attack, UnityAction teleportDown, UnityAction teleportUp)
+    {
+        MakeButton("JumpButton", jump);
+        MakeButton("SlowButton", slow);
+        MakeButton("StealthButton", stealth);
+        MakeButton("AttackButton", attack);
+        GameObject teleport = MakeButton("TeleportButton", null).gameObject;
+        On(teleport, EventTriggerType.PointerDown, teleportDown);
+        On(teleport, EventTriggerType.PointerUp, teleportUp);
+    }
+
     /// <summary>Adds an EventTrigger entry of that type, as wired in the editor.</summary>
-    public static void On(GameObject go, EventTriggerType type, UnityAction action)
+    private static void On(GameObject go, EventTriggerType type, UnityAction action)
     {
         EventTrigger trigger = go.GetComponent<EventTrigger>() ?? go.AddComponent<EventTrigger>();
         var entry = new EventTrigger.Entry { eventID = type };

@@ -1,7 +1,6 @@
 extern alias P001;
 using TMPro;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using static Kit;
 
 /// <summary>
@@ -40,13 +39,8 @@ public static class Scene001
             "playerTransform", player.transform, "teleportVisual", visual.transform, "curvePath", curve);
 
         P001::MaskUI maskUI = Add<P001::MaskUI>(Make("MaskUI"), "maskBehaviour", masks);
-        MakeButton("JumpButton", maskUI.OnJumpMaskButtonPressed);
-        MakeButton("SlowButton", maskUI.OnSlowMaskButtonPressed);
-        MakeButton("StealthButton", maskUI.OnFurtifMaskButtonPressed);
-        MakeButton("AttackButton", maskUI.OnAttackMaskButtonPressed);
-        GameObject teleport = MakeButton("TeleportButton", null).gameObject;
-        On(teleport, EventTriggerType.PointerDown, maskUI.OnTeleportButtonDown);
-        On(teleport, EventTriggerType.PointerUp, maskUI.OnTeleportButtonUp);
+        MaskButtons(maskUI.OnJumpMaskButtonPressed, maskUI.OnSlowMaskButtonPressed, maskUI.OnFurtifMaskButtonPressed,
+            maskUI.OnAttackMaskButtonPressed, maskUI.OnTeleportButtonDown, maskUI.OnTeleportButtonUp);
 
         P001::MenuBehaviour menu = Make("Menu").AddComponent<P001::MenuBehaviour>();
         MakeButton("PauseButton", menu.PauseGame);

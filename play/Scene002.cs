@@ -1,7 +1,6 @@
 extern alias P002;
 using TMPro;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using static Kit;
 
@@ -41,13 +40,8 @@ public static class Scene002
             "playerBehaviour", behaviour, "TPPowerBar", powerBar, "lookAtTarget", Make("LookTarget", 0f, 0f, player.transform, 5f).transform);
 
         P002::MaskUI maskUI = Add<P002::MaskUI>(Make("MaskUI"), "maskBehaviour", masks);
-        MakeButton("JumpButton", maskUI.OnJumpMaskButtonPressed);
-        MakeButton("SlowButton", maskUI.OnSlowMaskButtonPressed);
-        MakeButton("StealthButton", maskUI.OnFurtifMaskButtonPressed);
-        MakeButton("AttackButton", maskUI.OnAttackMaskButtonPressed);
-        GameObject teleport = MakeButton("TeleportButton", null).gameObject;
-        On(teleport, EventTriggerType.PointerDown, maskUI.OnTeleportButtonDown);
-        On(teleport, EventTriggerType.PointerUp, maskUI.OnTeleportButtonUp);
+        MaskButtons(maskUI.OnJumpMaskButtonPressed, maskUI.OnSlowMaskButtonPressed, maskUI.OnFurtifMaskButtonPressed,
+            maskUI.OnAttackMaskButtonPressed, maskUI.OnTeleportButtonDown, maskUI.OnTeleportButtonUp);
 
         Make("Enemy", 3f).AddComponent<P002::EnnemiBehaviour>();
         Make("HiddenEnemy", -3f).AddComponent<P002::EnnemiBehaviour>().gameObject.SetActive(false);
