@@ -79,7 +79,7 @@ public static class Program
     /// <summary>Calls the named method on each script of the object, as a button wired in the editor would, and prints what it returns.</summary>
     private static void Send(GameObject target, string method)
     {
-        foreach (MonoBehaviour script in target.GetComponentsInChildren<MonoBehaviour>().Where(s => s.gameObject == target))
+        foreach (MonoBehaviour script in ScriptsOf(target))
         {
             MethodInfo info = script.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes);
             if (info == null) continue;
@@ -94,6 +94,10 @@ public static class Program
             }
         }
     }
+
+    /// <summary>The scripts on the object itself, not on its children.</summary>
+    private static IEnumerable<MonoBehaviour> ScriptsOf(GameObject go)
+        => go.GetComponentsInChildren<MonoBehaviour>().Where(s => s.gameObject == go);
 
     private static GameObject Find(string name)
     {
@@ -121,7 +125,7 @@ public static class Program
             if (go.GetComponent<LineRenderer>() is LineRenderer line && line.enabled) parts.Add($"curve of {line.positionCount} points");
             if (go.GetComponent<Rigidbody2D>() is Rigidbody2D body2D) parts.Add($"velocity {body2D.linearVelocity}");
             if (go.GetComponent<Rigidbody>() is Rigidbody body) parts.Add($"velocity {body.linearVelocity}");
-            foreach (MonoBehaviour script in go.GetComponentsInChildren<MonoBehaviour>().Where(s => s.gameObject == go))
+            foreach (MonoBehaviour script in ScriptsOf(go))
                 foreach (FieldInfo field in script.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
                     parts.Add($"{field.Name} {field.GetValue(script)}");
             Console.WriteLine(string.Join(", ", parts));
