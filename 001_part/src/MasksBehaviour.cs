@@ -228,6 +228,8 @@ public partial class MasksBehaviour : MonoBehaviour
 
     public void StartChargingTeleport()
     {
+        if (!isTPAvailable()) return;
+
         isCharging = true;
         chargeStartTime = Time.time;
         curvePath.enabled = true;
@@ -263,6 +265,8 @@ public partial class MasksBehaviour : MonoBehaviour
 
     public void ExecuteTeleport()
     {
+        if (!isCharging) return; // Aucune charge en cours (cooldown actif)
+
         if (playerTransform == null || playerRigidbody == null)
         {
             Debug.LogError("Cannot teleport: references missing");
@@ -284,7 +288,8 @@ public partial class MasksBehaviour : MonoBehaviour
         isCharging = false;
         chargeDuration = 0f;
 
-        teleportVisual.position = playerTransform.position; // Not visible while not charging TP
+        if (playerTransform != null)
+            teleportVisual.position = playerTransform.position; // Not visible while not charging TP
 
         // Every path ends here, including a successful teleport and the missing-reference abort,
         // so each one starts the cooldown.
@@ -328,8 +333,9 @@ public partial class MasksBehaviour : MonoBehaviour
         if (cooldownMasqueAttack != 0)
         {
             // Runs before EssayerAttack sets the new cooldown, so the ratio uses the previous end
-            // time. For example, with a max range of 10 and a ratio of 0.25, the range is 7.5.
-            float CDPercent = 1 - GetAttackMaskCDRation();
+            // time, kept between 0 and 1: a ready mask reaches the max range. For example, with a
+            // max range of 10 and a ratio of 0.25, the range is 7.5.
+            float CDPercent = 1 - Mathf.Clamp01(GetAttackMaskCDRation());
             attackRange = maxAttackRange * CDPercent;
         }
         else

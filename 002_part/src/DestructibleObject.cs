@@ -1,4 +1,3 @@
-using System.Collections;
 using UnityEngine;
 
 public partial class DestructibleObject : MonoBehaviour
@@ -12,15 +11,13 @@ public partial class DestructibleObject : MonoBehaviour
 
     public void Respawn()
     {
-        // The coroutine runs on this component, so it must be started before the object is
-        // deactivated elsewhere, since a disabled object cannot start one.
-        StartCoroutine(Respawn(respawnDuration));
+        // Invoke keeps running while the object is inactive, unlike a coroutine, so the object
+        // comes back whether it was destroyed before or after this call.
+        Invoke(nameof(Reapparaitre), respawnDuration);
     }
 
-    private IEnumerator Respawn(float duration)
+    private void Reapparaitre()
     {
-        yield return new WaitForSeconds(duration);
-
         gameObject.SetActive(true);
     }
 

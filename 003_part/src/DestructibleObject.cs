@@ -73,6 +73,7 @@ public class DestructibleObject : MonoBehaviour
         if (!canRespawn) return; // Ce destructible ne respawnera jamais
 
         isDeadge = false;
+        StopAllCoroutines(); // Arrête un fondu encore en cours
 
         // Restaure les transforms initiaux
         transform.position = startPosition;

@@ -589,9 +589,8 @@ public class MasksBehaviour : MonoBehaviour
                 Destroy(activePortal);
                 activePortal = null;
             }
-            // The charge ends here without calling CheckIfReturnToNormalMask, so the teleport
-            // visual can stay on until another mask triggers that check.
             isTeleportCharging = false;
+            CheckIfReturnToNormalMask();
         }
     }
 

@@ -65,13 +65,15 @@ public class MenuBehaviour : MonoBehaviour
     }
 
     /// <summary>
-    /// The editor line only compiles inside the editor, since UnityEditor is not available in
+    /// The editor line is compiled only inside the editor, since UnityEditor is not available in
     /// player builds.
     /// </summary>
     public void QuitGame()
     {
         Application.Quit();
+        #if UNITY_EDITOR
         UnityEditor.EditorApplication.isPlaying = false;
+        #endif
     }
 
     private void ShowMenu()

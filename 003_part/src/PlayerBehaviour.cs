@@ -44,9 +44,8 @@ public class PlayerBehaviour : MonoBehaviour
     /// </summary>
     public void Respawn()
     {
-        // This overload skips inactive objects, so a destructible already deactivated here is not
-        // found and not restored.
-        DestructibleObject[] objets = FindObjectsByType<DestructibleObject>(FindObjectsSortMode.None);
+        // Inactive objects are included so a destructible already deactivated is found and restored.
+        DestructibleObject[] objets = FindObjectsByType<DestructibleObject>(FindObjectsInactive.Include,FindObjectsSortMode.None);
         foreach (var objet in objets)
         {
             objet.gameObject.SetActive(true);
@@ -68,7 +67,7 @@ public class PlayerBehaviour : MonoBehaviour
         // Each call makes every later run one unit per second faster, with no cap.
         scrollSpeed += 1;
         
-        DestructibleObject[] objets = FindObjectsByType<DestructibleObject>(FindObjectsSortMode.None);
+        DestructibleObject[] objets = FindObjectsByType<DestructibleObject>(FindObjectsInactive.Include,FindObjectsSortMode.None);
         foreach (var objet in objets)
         {
             objet.gameObject.SetActive(true);

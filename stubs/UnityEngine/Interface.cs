@@ -87,11 +87,3 @@ namespace UnityEngine.SceneManagement
         public static Scene GetActiveScene() => new Scene { name = Driver.activeScene };
     }
 }
-
-namespace UnityEditor
-{
-    public static class EditorApplication
-    {
-        public static bool isPlaying { get; set; } = true;
-    }
-}

@@ -248,6 +248,9 @@ namespace UnityEngine
             return new Coroutine();
         }
 
+        /// <summary>Stops every routine that this script started.</summary>
+        public void StopAllCoroutines() => Driver.routines.RemoveAll(r => ReferenceEquals(r.owner, this));
+
         /// <summary>Calls the named method, private too, after time scaled seconds.</summary>
         public void Invoke(string methodName, float time)
             => Driver.invokes.Add(new Driver.Pending { owner = this, method = methodName, due = Time.time + time });

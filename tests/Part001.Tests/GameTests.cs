@@ -91,6 +91,11 @@ public class GameTests
         Driver.Pointer(Get("TeleportButton"), EventTriggerType.PointerUp);
         Assert.Equal(visual + Vector3.up * 0.5f, Player.position);
         Assert.False(Masks.isTPAvailable());
+
+        Driver.Pointer(Get("TeleportButton"), EventTriggerType.PointerDown);
+        Driver.Run(0.5f);
+        Driver.Pointer(Get("TeleportButton"), EventTriggerType.PointerUp);
+        Assert.Equal(visual + Vector3.up * 0.5f, Player.position);
     }
 
     [Fact]
@@ -119,6 +124,13 @@ public class GameTests
         Driver.Step();
         Assert.True(crate.GetComponent<DestructibleObject>().isItDeadge());
         crate.GetComponent<DestructibleObject>().Respawn();
+        Driver.Step();
+        Assert.False(crate.GetComponent<DestructibleObject>().isItDeadge());
+
+        Driver.Set(Masks, "cooldownMasqueAttack", 4f);
+        Driver.Run(5f);
+        crate.transform.position = new Vector3(0f, 0f, 10.5f);
+        Click("AttackButton");
         Driver.Step();
         Assert.False(crate.GetComponent<DestructibleObject>().isItDeadge());
     }

@@ -160,17 +160,20 @@ public class GameTests
     }
 
     [Fact]
-    public void DestructibleComesBackAfterItsWaitUnlessDeactivatedFirst()
+    public void DestructibleComesBackAfterItsWait()
     {
         DestructibleObject crate = Get("Crate").GetComponent<DestructibleObject>();
         crate.Respawn();
         crate.DestroyObject();
         Assert.True(crate.isItDeadge());
         Driver.Run(3.1f);
-        Assert.True(crate.isItDeadge());
+        Assert.False(crate.isItDeadge());
+        crate.DestroyObject();
         crate.Respawn();
-        Driver.Run(3.1f);
+        Driver.Run(2.9f);
         Assert.True(crate.isItDeadge());
+        Driver.Run(0.2f);
+        Assert.False(crate.isItDeadge());
     }
 
     [Fact]

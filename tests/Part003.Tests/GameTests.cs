@@ -276,6 +276,13 @@ public class GameTests
         Assert.Equal(1f, crate.GetComponent<SpriteRenderer>().color.a);
         Assert.True(crate.GetComponent<BoxCollider2D>().enabled);
 
+        destructible.DestroyObject();
+        Driver.Run(0.1f);
+        destructible.Respawn();
+        Driver.Run(0.3f);
+        Assert.True(crate.GetComponent<SpriteRenderer>().enabled);
+        Assert.Equal(1f, crate.GetComponent<SpriteRenderer>().color.a);
+
         Driver.Set(destructible, "canRespawn", false);
         destructible.DestroyObject();
         destructible.Respawn();
@@ -287,10 +294,12 @@ public class GameTests
     {
         StartRun();
         Get("Crate").GetComponent<DestructibleObject>().DestroyObject();
+        Get("Crate").SetActive(false);
         Driver.Press(KeyCode.Alpha4);
         Driver.Step();
         MovePlayer(22f);
         Assert.True(Player.position.x < 1f);
+        Assert.True(Get("Crate").activeSelf);
         Assert.False(Get("Crate").GetComponent<DestructibleObject>().isItDeadge());
         Assert.Null(Get("Portal(Clone)"));
 
@@ -312,8 +321,10 @@ public class GameTests
     public void LevelEndRestartsTheRunOneUnitFaster()
     {
         StartRun();
+        Get("Turret").SetActive(false);
         MovePlayer(50f);
         Assert.True(Player.position.x < 1f);
+        Assert.True(Get("Turret").activeSelf);
         Assert.Equal(6f, Velocity.x, 3);
     }
 
