@@ -35,7 +35,7 @@ public partial class MasksBehaviour : MonoBehaviour
     private bool IsSlowActive;                                       // Ralentissement utilisé, et depuis quand
     private float SlowActiveStartTime;
     private float furtifActiveStartTime = float.NegativeInfinity;    // Début du furtif : aucun avant le premier usage
-    private bool isCharting;                                         // True pendant la charge de téléportation
+    private bool isCharging;                                         // True pendant la charge de téléportation
     private float currentTPPower;                                    // Puissance de téléportation, entre 5 et 15
     private bool movingRight;                                        // True quand la puissance monte
 
@@ -196,7 +196,7 @@ public partial class MasksBehaviour : MonoBehaviour
             return;
         }
 
-        isCharting = true;
+        isCharging = true;
         TPPowerBar.gameObject.SetActive(true);
         // Cooldown is consumed when charging starts, so a cancelled charge still costs the mask.
         EssayerTPMask();
@@ -208,7 +208,7 @@ public partial class MasksBehaviour : MonoBehaviour
 
     public void UpdatePortalPosition()
     {
-        if (!isCharting) return;
+        if (!isCharging) return;
 
         if (movingRight)
         {
@@ -236,9 +236,9 @@ public partial class MasksBehaviour : MonoBehaviour
 
     public void ExecuteTeleport()
     {
-        if (!isCharting) return;
+        if (!isCharging) return;
 
-        isCharting = false;
+        isCharging = false;
         TPPowerBar.gameObject.SetActive(false);
 
         Vector3 directionToLook = (lookAtTarget.position - transform.position).normalized;
@@ -251,7 +251,7 @@ public partial class MasksBehaviour : MonoBehaviour
 
     public void cancelTP()
     {
-        isCharting = false;
+        isCharging = false;
         TPPowerBar.gameObject.SetActive(false);
     }
 
