@@ -335,7 +335,7 @@ public partial class MasksBehaviour : MonoBehaviour
             // Runs before EssayerAttack sets the new cooldown, so the ratio uses the previous end
             // time, kept between 0 and 1: a ready mask reaches the max range. For example, with a
             // max range of 10 and a ratio of 0.25, the range is 7.5.
-            float CDPercent = 1 - Mathf.Clamp01(GetAttackMaskCDRation());
+            float CDPercent = 1 - Mathf.Clamp01(GetAttackMaskCDRatio());
             attackRange = maxAttackRange * CDPercent;
         }
         else
@@ -355,7 +355,7 @@ public partial class MasksBehaviour : MonoBehaviour
         return Time.time >= prochainTempsUtilisationAttack;
     }
 
-    public float GetAttackMaskCDRation()
+    public float GetAttackMaskCDRatio()
     {
         float tempsRestant = prochainTempsUtilisationAttack - Time.time;
         return tempsRestant / cooldownMasqueAttack;

@@ -299,7 +299,7 @@ public partial class MasksBehaviour : MonoBehaviour
         return Time.time - masqueAttack.LastUsed >= masqueAttack.Cooldown;
     }
 
-    public float GetAttackMaskCDRation()
+    public float GetAttackMaskCDRatio()
     {
         float timeSinceLastUse = Time.time - masqueAttack.LastUsed;
         return Mathf.Clamp01(timeSinceLastUse / masqueAttack.Cooldown);

@@ -100,7 +100,7 @@ public class MaskUI : MonoBehaviour
         UpdateMaskUI(maskSystem.IsSlowMaskAvailable(), maskSystem.GetMasqueDeSlowCooldown(), boutonMasqueSlow, OverlayCooldownSlow, cooldownTextSlow,maskSystem.getCDSlowtime());
         UpdateMaskUI(maskSystem.IsFurtifMaskAvailable(), maskSystem.GetFurtifMaskCooldownPercent(), boutonMasqueFurtif, OverlayCooldownFurtif, cooldownTextFurtif, maskSystem.getFurtifCooldown());
         UpdateMaskUI(maskSystem.isTPAvailable(), maskSystem.GetTeleportMaskCooldownRatio(), boutonMasqueTP, OverlayCooldownTP, cooldownTextTP, maskSystem.getTPCD());
-        UpdateMaskUI(maskSystem.IsMasqueAttackAvailable(), maskSystem.GetAttackMaskCDRation(), boutonMasqueAttack, OverlayCooldownAttack, cooldownTextAttack,maskSystem.GetAttackCD());
+        UpdateMaskUI(maskSystem.IsMasqueAttackAvailable(), maskSystem.GetAttackMaskCDRatio(), boutonMasqueAttack, OverlayCooldownAttack, cooldownTextAttack,maskSystem.GetAttackCD());
     }
 
     /// <summary>

@@ -675,7 +675,7 @@ public class MasksBehaviour : MonoBehaviour
     }
 
     /// <summary>Retourne le ratio de cooldown du masque d'attaque (1 = prêt, 0 = cooldown maximal).</summary>
-    public float GetAttackMaskCDRation()
+    public float GetAttackMaskCDRatio()
     {
         if (attackMaskAvailable) return 1f;
 

@@ -150,10 +150,10 @@ public class GameTests
         Assert.Equal(0.1f, Masks.GetFurtifMaskCooldownPercent(), 1);
         Assert.Equal(3f, Masks.getTPCD(), 1);
         Assert.Equal(0.6f, Masks.GetTeleportMaskCooldownRatio(), 1);
-        Assert.Equal(0.5f, Masks.GetAttackMaskCDRation(), 1);
+        Assert.Equal(0.5f, Masks.GetAttackMaskCDRatio(), 1);
         Assert.False(Masks.IsMasqueAttackAvailable());
         Click("AttackButton");
-        Assert.Equal(0.5f, Masks.GetAttackMaskCDRation(), 1);
+        Assert.Equal(0.5f, Masks.GetAttackMaskCDRatio(), 1);
         Driver.Run(2.1f);
         Assert.True(Masks.IsMasqueAttackAvailable());
         Assert.Equal(0.2f, Masks.GetFurtifMaskCooldownPercent(), 1);

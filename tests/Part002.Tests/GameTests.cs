@@ -133,7 +133,7 @@ public class GameTests
         Assert.Equal(0.2f, Masks.GetFurtifMaskCooldownPercent(), 1);
         Assert.Equal(6f, Masks.getTPCD());
         Assert.Equal(2f / 6f, Masks.GetTeleportMaskCooldownRatio(), 1);
-        Assert.Equal(0.4f, Masks.GetAttackMaskCDRation(), 1);
+        Assert.Equal(0.4f, Masks.GetAttackMaskCDRatio(), 1);
         Driver.Run(4.1f);
         Assert.True(Masks.IsMasqueSautAvailable());
         Assert.Equal(0f, Masks.GetMasqueDeSlowCooldown());
