@@ -59,7 +59,7 @@ public class MasksBehaviour : MonoBehaviour
 
 
 
-    #region variables pour le masque de JumpTIME
+    #region variables pour le masque de saut
 
     private float jumpMaskTimer = 0;      // Timer pour savoir si le masque est utilisable à nouveau
     private bool jumpMaskAvailable = true; // Si le masque est utilisable
@@ -85,7 +85,7 @@ public class MasksBehaviour : MonoBehaviour
     private Rigidbody2D rigB;                                        // Référence au Rigidbody2D du joueur pour manipuler la vélocité
     private PlayerBehaviour playerBehaviour;                         // Référence au PlayerBehaviour pour appliquer les ratios de vitesse (slow, normal)
 
-    #region Feu
+    #region variables pour le masque furtif
 
     private float furtifMaskTimer = 0f;                              // Timer du cooldown du masque furtif
     private bool furtifMaskAvailable = true;                         // Indique si le masque furtif est disponible
