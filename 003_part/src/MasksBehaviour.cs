@@ -584,13 +584,7 @@ public class MasksBehaviour : MonoBehaviour
         }
         else if (isTeleportCharging)
         {
-            if (activePortal != null)
-            {
-                Destroy(activePortal);
-                activePortal = null;
-            }
-            isTeleportCharging = false;
-            CheckIfReturnToNormalMask();
+            cancelTP();
         }
     }
 
